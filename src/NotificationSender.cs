@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Threading;
 using System.Threading.Tasks;
 using Advise.NotificationCenterServiceReference;
-using DORTALIX.SCADA.Utilities.ZeroConf;
 using ProjectBase.Logging.LoggerHelper;
 using ProjectBase.Tools.Logging.Wrapper;
 

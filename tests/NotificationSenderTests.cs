@@ -1,10 +1,8 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
-using System.ServiceModel;
 using System.Threading;
 using Advise.JobNotification;
-using Advise.NotificationCenterServiceReference;
 using NotificationCenter;
 using Xunit;
 
@@ -21,14 +19,6 @@ namespace XsquarePublication.Tests
             return new Uri("http://localhost:" + port + "/NotificationCenter");
         }
 
-        private static ServiceHost OpenCenter(Uri uri)
-        {
-            var host = new ServiceHost(typeof(NotificationCenterService), uri);
-            host.AddServiceEndpoint(typeof(INotificationCenter), new BasicHttpBinding(), "");
-            host.Open();
-            return host;
-        }
-
         private static Notification RunningJob()
         {
             var notification = new Notification(42, EState.RUNNING);
@@ -41,7 +31,7 @@ namespace XsquarePublication.Tests
         {
             var uri = FreeLocalUri();
             using (var output = new ConsoleOutput())
-            using (var host = OpenCenter(uri))
+            using (var host = Program.Open(uri))
             using (var sender = new NotificationSender())
             {
                 sender.Configure(uri);
@@ -68,7 +58,7 @@ namespace XsquarePublication.Tests
                 Thread.Sleep(1000);
                 Assert.DoesNotContain("Notification XTA_Jobs_Monitoring", output.Text);
 
-                using (OpenCenter(uri))
+                using (Program.Open(uri))
                     Assert.True(output.WaitFor("Notification XTA_Jobs_Monitoring job 42"), output.Text);
             }
         }

@@ -11,11 +11,17 @@ namespace NotificationCenter
     {
         public static void Main(string[] args)
         {
-            var host = new ServiceHost(typeof(NotificationCenterService), new Uri(args[0]));
-            host.AddServiceEndpoint(typeof(INotificationCenter), new BasicHttpBinding(), "");
-            host.Open();
+            Open(new Uri(args[0]));
             Console.WriteLine("Notification center listening on " + args[0]);
             Thread.Sleep(Timeout.Infinite);
+        }
+
+        public static ServiceHost Open(Uri uri)
+        {
+            var host = new ServiceHost(typeof(NotificationCenterService), uri);
+            host.AddServiceEndpoint(typeof(INotificationCenter), new BasicHttpBinding(), "");
+            host.Open();
+            return host;
         }
     }
 }

@@ -7,11 +7,6 @@ namespace XsquarePublication.Tests
 {
     public class NotificationTests
     {
-        private static Dictionary<string, string> Entries(Notification notification)
-        {
-            return notification.ToEntryArray().ToDictionary(e => e.Key, e => e.Value);
-        }
-
         [Fact]
         public void ComposesTheJobNotification()
         {
@@ -29,7 +24,7 @@ namespace XsquarePublication.Tests
                 { "JOB_ID", "42" },
                 { "JOB_NAME", "daily" },
                 { "target0_host", "dest-host" }
-            }, Entries(notification));
+            }, notification.ToEntryArray().ToDictionary(e => e.Key, e => e.Value));
         }
 
         [Fact]

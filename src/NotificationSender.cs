@@ -41,6 +41,11 @@ namespace XsquarePublication
         private readonly CancellationTokenSource _cancellationTokenSource;
 
         /// <summary>
+        /// Count of notifications sent and not yet posted
+        /// </summary>
+        private int _pending;
+
+        /// <summary>
         /// Ctor By Default
         /// </summary>
         public NotificationSender()
@@ -83,6 +88,7 @@ namespace XsquarePublication
         /// <param name="notif">Notification</param>
         public void Send(Notification notif)
         {
+            Interlocked.Increment(ref _pending);
             _notifs.Add(notif);
         }
 
@@ -91,9 +97,7 @@ namespace XsquarePublication
         /// </summary>
         public void Flush()
         {
-            // Count drops as soon as the sending task takes an item, before it is posted, so this
-            // returns once the queue is empty while the last notification may still be retrying.
-            while (_notifs.Count != 0)
+            while (Volatile.Read(ref _pending) != 0)
                 Thread.Sleep(100);
         }
 
@@ -132,6 +136,7 @@ namespace XsquarePublication
                             {
                                 _cancellationTokenSource.Token.WaitHandle.WaitOne(500);
                             }
+                            Interlocked.Decrement(ref _pending);
                         }
                     }
                 }

@@ -35,10 +35,10 @@ namespace XsquarePublication
         {
             get
             {
-                string status;
-                _entries.TryGetValue(EJobKey.JOB_ID.ToString(), out status);
+                string jobId;
+                _entries.TryGetValue(EJobKey.JOB_ID.ToString(), out jobId);
                 // A missing id converts from null to 0 rather than throwing.
-                return Convert.ToInt64(status);
+                return Convert.ToInt64(jobId);
             }
         }
 

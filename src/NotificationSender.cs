@@ -26,17 +26,17 @@ namespace XsquarePublication
         private static readonly ILogger Log = LoggerFactory.GetLogger(typeof(NotificationSender));
 
         /// <summary>
-        /// Du is the list of notifications to send
+        /// The list of notifications to send
         /// </summary>
         private readonly BlockingCollection<Notification> _notifs;
 
         /// <summary>
-        /// Du is the task that sends blocking collection item
+        /// The task that sends the blocking collection items
         /// </summary>
         private readonly Task _task;
 
         /// <summary>
-        /// Du is the means to know manage task lifecycle
+        /// The means to manage the task lifecycle
         /// </summary>
         private readonly CancellationTokenSource _cancellationTokenSource;
 
